@@ -10,6 +10,12 @@ public class pawnHandler : MonoBehaviour
     /// 28-node track, 2 walks only inside the goal lane.
     /// </summary>
     public int m_status; //when pawn just born, status=0. when on game board, status=1. when in goal zone, status=2 
+    /// <summary>The m_status values that popoDice and AI_move compare with.</summary>
+    public static class m_statusTYPE
+    {
+        public const int atHome = 0;
+        public const int onTrack = 1;
+    }
     public int m_stepsToFinishLine;
     /// <summary>
     /// 1..28 on the track, 0 in the nest, 90 plus the goal index once in the goal lane, e.g. 92
