@@ -103,8 +103,13 @@ public static class Program
 			tutorialTime tutorial = UnityEngine.Object.FindObjectOfType(typeof(tutorialTime)) as tutorialTime;
 			if (tutorial != null) lines.Add("tutorial: " + (tutorial.m_UIhand.enabled ? "the hand shows, press tutorialNext" : "playing"));
 			Image winner = engine.winContent.transform.Find("bigPlayerColor").GetComponent<Image>();
-			if (winner.sprite != null) lines.Add("win screen: " + winner.sprite.name.Replace("player", "") + " wins");
+			if (winner.sprite != null)
+				lines.Add("win screen: " + winner.sprite.name.Replace("player", "") + " wins, " + engine.winContent.GetComponentsInChildren<pumpum>().Length + " fireworks");
 		}
+		settingsHandler settings = UnityEngine.Object.FindObjectOfType(typeof(settingsHandler)) as settingsHandler;
+		if (settings != null && settings.m_settingsBG.activeInHierarchy)
+			lines.Add("settings: speed " + settings.m_gameSpeedText.text + ", volume " + settings.m_vol.ToString(CultureInfo.InvariantCulture)
+				+ " (" + settings.m_volumeIcon.sprite?.name + "), music " + (settings.muteTexture.GetComponent<Image>().enabled ? "muted" : "on"));
 		lines.Add("buttons: " + string.Join(" ", Visible<Button>().Where(b => b.IsInteractable()).Select(b => b.name)));
 		foreach (Text text in Visible<Text>().Where(t => t.enabled && t.text != "" && t.transform.parent.GetComponent<Button>() == null))
 			lines.Add("text " + text.name + ": " + text.text);

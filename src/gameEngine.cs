@@ -952,6 +952,7 @@ public class gameEngine : MonoBehaviour
 	{
 		//forcer script, reset popodice boolin and set canpress to true
 		//if it is player turn, we enable pressing on the dice.
+		m_cameraAligner.positionDecider();
 		m_forcer.canPress = true;
 		receivedDiceResult = false;
 
@@ -976,6 +977,7 @@ public class gameEngine : MonoBehaviour
 
 	public IEnumerator ai_turn()
 	{
+		m_cameraAligner.positionDecider();
 		receivedDiceResult = false;
 
 		// The AI rolls through the same dice path as the human, so results come in through

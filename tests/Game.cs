@@ -34,6 +34,18 @@ public class Game : IDisposable
 		return new Game(extra == null ? prefs : prefs.Append(extra).ToArray());
 	}
 
+	public const string Home = "0,0,00;0,0,00;0,0,00;0,0,00";
+
+	/// <summary>The saved entry of a pawn of that colour on a track node: "1,steps,NN".</summary>
+	public static string Track(string color, int node)
+	{
+		int start = new[] { 22, 1, 8, 15 }[Array.IndexOf(new[] { "Blue", "Green", "Red", "Yellow" }, color)];
+		return "1," + (27 - (node - start + 28) % 28) + "," + node.ToString("00");
+	}
+
+	/// <summary>Starts the program again on the same prefs file, as a player reopening it.</summary>
+	public void Restart() { Program.Start(m_prefs); }
+
 	public Game Do(params string[] commands)
 	{
 		m_mark = Host.log.Count;
@@ -46,6 +58,25 @@ public class Game : IDisposable
 	public string All => string.Join("\n", Host.log);
 
 	public string Look() { Do("look"); return Log; }
+
+	/// <summary>Pops the die from the dome and waits until its face is read and shown.</summary>
+	public int Roll()
+	{
+		Do("press kupu_inside", "release kupu_inside");
+		GameObject shown = Find<forcer>().m_diceNumberTextureTarget;
+		Until(() => shown.GetComponent<Renderer>().enabled);
+		return int.Parse(shown.GetComponent<TextMesh>().text);
+	}
+
+	/// <summary>The die settles on n: the game gets the reading that popoDice hands it after a roll.</summary>
+	public void Lands(int n)
+	{
+		Find<forcer>().canPress = false;
+		Find<gameEngine>().getDiceResult(n);
+		Host.Frame();
+	}
+
+	public static bool PlayerToRoll => Find<gameEngine>().m_currentTeamNumber == Find<gameEngine>().m_playerTeamNumber && Find<forcer>().canPress;
 
 	public static T Find<T>() where T : UnityEngine.Object => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	public static pawnHandler Pawn(string name) => GameObject.Find(name).GetComponent<pawnHandler>();
