@@ -76,7 +76,7 @@ public class Game : IDisposable
 		Host.Frame();
 	}
 
-	public static bool PlayerToRoll => Find<gameEngine>().m_currentTeamNumber == Find<gameEngine>().m_playerTeamNumber && Find<forcer>().canPress;
+	public static bool PlayerToRoll => Find<gameEngine>() is gameEngine e && e.m_currentTeamNumber == e.m_playerTeamNumber && Find<forcer>().canPress;
 
 	public static T Find<T>() where T : UnityEngine.Object => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	public static pawnHandler Pawn(string name) => GameObject.Find(name).GetComponent<pawnHandler>();
