@@ -80,7 +80,7 @@ public static class Program
 	static IEnumerable<GameObject> Roots()
 	{
 		var roots = new List<GameObject>();
-		foreach (string name in new[] { "Canvas", "boardMaster", "diceNumber", "kupu" })
+		foreach (string name in new[] { "Canvas", "boardMaster" })
 			if (GameObject.Find(name) is GameObject go) roots.Add(go);
 		return roots;
 	}

@@ -135,7 +135,6 @@ namespace UnityEngine
 			t = Math.Clamp(t, 0f, 1f);
 			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		}
-		public override string ToString() => $"RGBA({r:F2}, {g:F2}, {b:F2}, {a:F2})";
 	}
 
 	public struct Color32
@@ -154,7 +153,6 @@ namespace UnityEngine
 		public static int Range(int min, int max) => max <= min ? min : s_random.Next(min, max);
 		/// <summary>A float from min to max, both included.</summary>
 		public static float Range(float min, float max) => min + (float)s_random.NextDouble() * (max - min);
-		public static float value => (float)s_random.NextDouble();
 		public static Vector3 onUnitSphere
 		{
 			get

@@ -27,9 +27,8 @@ namespace UnityEngine
 	/// <summary>Legacy animation: plays from CrossFade until Stop.</summary>
 	public class Animation : Behaviour
 	{
-		public string clip;
 		public bool isPlaying { get; private set; }
-		public void CrossFade(string animation) { clip = animation; isPlaying = true; }
+		public void CrossFade(string animation) { isPlaying = true; }
 		public void Rewind() { }
 		public void Sample() { }
 		public void Stop() { isPlaying = false; }

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object other ? this == other : o is null && m_destroyed;
 		public override int GetHashCode() => base.GetHashCode();
-		public override string ToString() => name;
 
 		/// <summary>Destroyed at the end of the frame.</summary>
 		public static void Destroy(Object obj) { if (!(obj is null)) Host.s_toDestroy.Add(obj); }
@@ -78,7 +77,6 @@ namespace UnityEngine
 			foreach (Type t in components)
 				if (t != typeof(RectTransform)) AddComponent(t);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject gameObject => this;
 		public bool activeSelf => m_activeSelf;

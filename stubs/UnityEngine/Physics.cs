@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
-		public GameObject gameObject;
 	}
 
 	public class PhysicMaterial
@@ -97,7 +96,6 @@ namespace UnityEngine
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 
 		public void WakeUp() { m_sleeping = false; }
-		public bool IsSleeping() => m_sleeping;
 		public void MovePosition(Vector3 target) { WakeUp(); position = target; }
 
 		/// <summary>A force over one fixed step changes the velocity at once.</summary>
@@ -137,8 +135,7 @@ namespace UnityEngine
 			var hit = new Collision
 			{
 				relativeVelocity = new Vector3(0, impact, 0),
-				contacts = new[] { new ContactPoint { point = position, normal = Vector3.up } },
-				gameObject = gameObject
+				contacts = new[] { new ContactPoint { point = position, normal = Vector3.up } }
 			};
 			gameObject.SendMessage("OnCollisionEnter", hit);
 		}
