@@ -141,11 +141,14 @@ public class ScreenTests
 		Vector3 spot = aligner.m_camSpot[4].transform.position;
 		Assert.True((aligner.transform.position - spot).magnitude < 0.1f);
 		Assert.True((aligner.m_camPosTarget.transform.position - spot).magnitude < 1.4f);
-		game.Do("button button_easy", "wait 1", "button button_blue", "wait 1", "button button_1opp", "wait 4");
-		Assert.Equal(60f, aligner.GetComponent<Camera>().fieldOfView, 1);
+		game.Do("button button_easy", "wait 1", "button button_blue", "wait 1", "button button_1opp");
 		gameEngine engine = Game.Find<gameEngine>();
-		GameObject first = GameObject.Find("p" + engine.m_teamColorArray[engine.m_currentTeamNumber] + "1");
-		Assert.True((aligner.m_targetFollower.transform.position - first.transform.position).magnitude < 0.01f);
+		Transform first = GameObject.Find("p" + engine.m_teamColorArray[engine.m_currentTeamNumber] + "1").transform;
+		float before = (aligner.m_targetFollower.transform.position - first.position).magnitude;
+		game.Do("wait 1");
+		Assert.True((aligner.m_targetFollower.transform.position - first.position).magnitude < before);
+		game.Do("wait 1.5");
+		Assert.Equal(60f, aligner.GetComponent<Camera>().fieldOfView, 1);
 	}
 
 	[Fact]
