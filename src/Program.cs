@@ -47,8 +47,8 @@ public static class Program
 			case "look":
 				Look();
 				return true;
-			case "wait":
-				Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+			case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+				Host.Run(seconds);
 				return true;
 			case "click":
 			case "press":
@@ -65,8 +65,9 @@ public static class Program
 				return true;
 			case "slide":
 				Slider slider = target?.GetComponent<Slider>();
-				if (slider == null || !slider.IsInteractable() || words.Length < 3) Host.Log("No slider '" + arg + "' can be moved now.");
-				else slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
+				if (slider == null || !slider.IsInteractable() || words.Length < 3 || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+					Host.Log("No slider '" + arg + "' can be moved to that now.");
+				else slider.value = value;
 				Host.Frame();
 				return true;
 			default:
