@@ -127,11 +127,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (Component c in m_components.ToArray())
-				if (c is MonoBehaviour mb)
-				{
-					MethodInfo m = Host.FindMethod(mb.GetType(), methodName);
-					if (m != null) m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
-				}
+				if (c is MonoBehaviour mb) Host.Call(mb, methodName, value);
 		}
 
 		public static GameObject Find(string name)
