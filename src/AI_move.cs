@@ -108,8 +108,8 @@ public class AI_move : MonoBehaviour {
 				}
 			}
 
-			// Slots stay null when a target holds an own-colour pawn, so the random picks below
-			// can return null.
+			// Slots stay null when a target holds an own-colour pawn; they are dropped after the
+			// second pass so the random picks below never return null.
 			GameObject[] optimalTargets = new GameObject[betterChoice];
 			GameObject autoGoalTarget = null;
 			GameObject autoHomeTarget = null;
@@ -213,6 +213,9 @@ public class AI_move : MonoBehaviour {
 				} // if(number == 0) end
 
 			} // FOR LOOP end (go thru the optimal moves)
+
+			optimalTargets = System.Array.FindAll(optimalTargets, target => target != null);
+			betterChoice = optimalTargets.Length;
 
 
 			// On easy each later rule overrides the earlier one: a random track target, then a

@@ -14,8 +14,8 @@ public class forcer : MonoBehaviour {
 
 	// ------------------dropping the kupu:
 	public GameObject[] m_kupu;
-	private Vector3 m_kuputarget;
-	private Vector3 m_kupureset;
+	private Vector3[] m_kuputarget;
+	private Vector3[] m_kupureset;
 
 
 	public bool moveBottomDown;
@@ -58,13 +58,13 @@ public class forcer : MonoBehaviour {
 		m_bCreset =  m_bottomCollider.transform.position;
 
 		m_kupu = GameObject.FindGameObjectsWithTag("kupu");
+		m_kuputarget = new Vector3[m_kupu.Length];
+		m_kupureset = new Vector3[m_kupu.Length];
 
-		// Only the last kupu's position survives this loop, so every kupu lerps toward the same
-		// target and reset point in Update.
 		for(int h=0; h<(m_kupu.Length);h++)
 		{
-			m_kuputarget =  new Vector3(m_kupu[h].transform.position.x, m_kupu[h].transform.position.y-.1f, m_kupu[h].transform.position.z);
-			m_kupureset =  m_kupu[h].transform.position;
+			m_kuputarget[h] =  new Vector3(m_kupu[h].transform.position.x, m_kupu[h].transform.position.y-.1f, m_kupu[h].transform.position.z);
+			m_kupureset[h] =  m_kupu[h].transform.position;
 
 		}
 	}
@@ -95,7 +95,7 @@ public class forcer : MonoBehaviour {
 
 			for(int i=0; i<(m_kupu.Length);i++)
 			{
-				m_kupu[i].transform.position = Vector3.Lerp(m_kupu[i].transform.position, m_kuputarget, speed * 119f * Time.deltaTime);
+				m_kupu[i].transform.position = Vector3.Lerp(m_kupu[i].transform.position, m_kuputarget[i], speed * 119f * Time.deltaTime);
 			}
 		}
 		else
@@ -106,7 +106,7 @@ public class forcer : MonoBehaviour {
 
 			for(int j=0; j<(m_kupu.Length); j++)
 			{
-				m_kupu[j].transform.position = Vector3.Lerp(m_kupu[j].transform.position, m_kupureset, speed * 119f * Time.deltaTime);
+				m_kupu[j].transform.position = Vector3.Lerp(m_kupu[j].transform.position, m_kupureset[j], speed * 119f * Time.deltaTime);
 			}
 		}
 
@@ -155,7 +155,7 @@ public class forcer : MonoBehaviour {
 	void checkUPtarget(GameObject aObj)
 	{
 		// if the dice is clicked, roll it
-		if((aObj.GetComponent<Collider>().name) == "kupu_inside" || (aObj.GetComponent<Collider>().name) == "kupu_outside" && moveBottomDown)
+		if(((aObj.GetComponent<Collider>().name) == "kupu_inside" || (aObj.GetComponent<Collider>().name) == "kupu_outside") && moveBottomDown)
 		{
 			// stop circle indicator
 			m_gameEngine.m_readyToRollCircle.transform.GetChild(0).GetChild(0).GetComponent<MeshRenderer>().enabled = false;

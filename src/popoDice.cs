@@ -53,7 +53,7 @@ public class popoDice : MonoBehaviour {
 			m_rb.AddRelativeTorque(Vector3.up * 724);
 
 		}
-		else if (m_rb.velocity.magnitude <= 5.5f && m_rb.velocity.magnitude > 0)
+		else if (m_rb.velocity.magnitude <= 5.5f && m_rb.velocity.magnitude > 0.01f)
 		{
 			this.gameObject.GetComponent<Collider>().material.bounciness = 0.5f;
 

@@ -355,6 +355,7 @@ public class tutorialTime : MonoBehaviour {
 	void speedToNormal () {
 
 		slowingDOWN = false;
+		iTween.StopByName ("tweenDown");
 		iTween.ValueTo (gameObject, iTween.Hash ("name", "tweenNormal", "from", m_timeScale, "to", 1.5f, "time", 1f, "onupdate", "speedTween", "easetype", "EaseInOutCubic", "islocal", true, "ignoretimescale", true));
 	}
 

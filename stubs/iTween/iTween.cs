@@ -49,10 +49,10 @@ public class iTween : MonoBehaviour
 		foreach (iTween tween in s_running.ToArray()) if (tween.m_name == name) tween.End();
 	}
 
-	/// <summary>A new tween replaces one of the same kind that the object is running.</summary>
+	/// <summary>A new tween replaces one of the same kind that the object is running; value tweens run side by side.</summary>
 	static iTween Launch(GameObject target, Kind kind, Hashtable args, object to)
 	{
-		foreach (iTween old in s_running.ToArray()) if (old == null || (old.gameObject == target && old.m_kind == kind)) old.End();
+		foreach (iTween old in s_running.ToArray()) if (old == null || (old.gameObject == target && old.m_kind == kind && kind != Kind.Value)) old.End();
 		iTween tween = target.AddComponent<iTween>();
 		tween.m_kind = kind;
 		tween.m_to = to;
