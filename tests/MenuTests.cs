@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 3: the menu opens, a new game starts from it, a saved game continues.</summary>
+/// <summary>The menu opens, a new game starts from it, a saved game continues.</summary>
 public class MenuTests
 {
 	[Fact]

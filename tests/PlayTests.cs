@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5 to 12: setup, rolling, moving, computer players, turns, winning, autosave, easy help.</summary>
+/// <summary>Setup, rolling, moving, computer players, turns, winning, autosave, easy help.</summary>
 public class PlayTests
 {
 	static readonly string BlueOn5 = Game.Track("Blue", 5) + ";0,0,00;0,0,00;0,0,00";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 4 and 13 to 16: the tutorial, the settings, new game from the settings, layout and camera, sounds.</summary>
+/// <summary>The tutorial, the settings, new game from the settings, layout and camera, sounds.</summary>
 public class ScreenTests
 {
 	static string TutorialText => GameObject.Find("tutText").GetComponent<Text>().text;
