@@ -24,36 +24,36 @@ public class aspectRatioHandler : MonoBehaviour {
 		{
 			Debug.Log("16:9");
 
-			m_settingsButton.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(-425, 226, 0);
-			m_playerIcon.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(425, 225, 0);
+			m_settingsButton.GetComponent<RectTransform>().localPosition = new Vector3(-425, 226, 0);
+			m_playerIcon.GetComponent<RectTransform>().localPosition = new Vector3(425, 225, 0);
 		}
 		else if (Camera.main.aspect >= 1.63)
 		{
 			Debug.Log("5:3");
 
-			m_settingsButton.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(-400, 227, 0);
-			m_playerIcon.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(400, 225, 0);
+			m_settingsButton.GetComponent<RectTransform>().localPosition = new Vector3(-400, 227, 0);
+			m_playerIcon.GetComponent<RectTransform>().localPosition = new Vector3(400, 225, 0);
 		}
 		else if (Camera.main.aspect >= 1.6)
 		{
 			Debug.Log("16:10");
 
-			m_settingsButton.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(-375, 228, 0);
-			m_playerIcon.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(375, 225, 0);
+			m_settingsButton.GetComponent<RectTransform>().localPosition = new Vector3(-375, 228, 0);
+			m_playerIcon.GetComponent<RectTransform>().localPosition = new Vector3(375, 225, 0);
 		}
 		else if (Camera.main.aspect >= 1.5)
 		{
 			Debug.Log("3:2");
 
-			m_settingsButton.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(-350, 229, 0);
-			m_playerIcon.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(350, 225, 0);
+			m_settingsButton.GetComponent<RectTransform>().localPosition = new Vector3(-350, 229, 0);
+			m_playerIcon.GetComponent<RectTransform>().localPosition = new Vector3(350, 225, 0);
 		}
 		else if (Camera.main.aspect >= 1.3) // this is the 'main design format'
 		{
 			Debug.Log("4:3");
 
-			m_settingsButton.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(-325, 230, 0);
-			m_playerIcon.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(325, 230, 0);
+			m_settingsButton.GetComponent<RectTransform>().localPosition = new Vector3(-325, 230, 0);
+			m_playerIcon.GetComponent<RectTransform>().localPosition = new Vector3(325, 230, 0);
 		}
 		else if (Camera.main.aspect >= 1.2)
 		{

@@ -76,7 +76,7 @@ public class cameraAligner : MonoBehaviour {
 
 		m_gameEngine.m_playerGlow.GetComponent<UnityEngine.UI.Image>().enabled = false;
 		m_gameEngine.m_hourglass.GetComponent<UnityEngine.UI.Image>().enabled = false;
-		m_gameEngine.m_playerImg.GetComponent<UnityEngine.UI.Image>().enabled = false;
+		m_gameEngine.m_playerImg.enabled = false;
 
 		yield return null;
 	}
@@ -99,7 +99,7 @@ public class cameraAligner : MonoBehaviour {
 		// target.
 		if(spot == 4)
 		{
-			this.transform.gameObject.MoveTo(m_camSpot[spot].transform.position, goTime, 0, EaseType.easeInOutSine);
+			gameObject.MoveTo(m_camSpot[spot].transform.position, goTime, 0, EaseType.easeInOutSine);
 		}
 
 		m_camPosTarget.GetComponent<MovingDecal>().stopLerping();

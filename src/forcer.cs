@@ -116,7 +116,7 @@ public class forcer : MonoBehaviour {
 			if(Input.GetMouseButtonDown(0))
 			{
 				RaycastHit hit;
-				Ray ray = Camera.main.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
 				if (Physics.Raycast(ray, out hit, 100.0f)) 
 				{
@@ -129,7 +129,7 @@ public class forcer : MonoBehaviour {
 			if(Input.GetMouseButtonUp(0))
 			{
 				RaycastHit hit;
-				Ray ray = Camera.main.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
 				if (Physics.Raycast(ray, out hit, 100.0f)) 
 				{
@@ -148,7 +148,7 @@ public class forcer : MonoBehaviour {
 		{
 			moveBottomDown = true;
 
-			(m_dice.transform.GetComponent<Rigidbody>()).WakeUp();
+			m_dice.GetComponent<Rigidbody>().WakeUp();
 		}
 	}
 
@@ -162,7 +162,7 @@ public class forcer : MonoBehaviour {
 
 
 			// wakeup dice
-			(m_dice.transform.GetComponent<Rigidbody>()).WakeUp();
+			m_dice.GetComponent<Rigidbody>().WakeUp();
 
 			moveBottomDown = false;
 			canPress = false;
@@ -184,7 +184,7 @@ public class forcer : MonoBehaviour {
 		else if(moveBottomDown) //if the touch is somewhere else, push dice down
 		{
 			// wakeup dice
-			(m_dice.transform.GetComponent<Rigidbody>()).WakeUp();
+			m_dice.GetComponent<Rigidbody>().WakeUp();
 
 			moveBottomDown = false;
 
@@ -211,14 +211,14 @@ public class forcer : MonoBehaviour {
 		waitingForDice = false;
 
 		moveBottomDown = true;
-		(m_dice.transform.GetComponent<Rigidbody>()).WakeUp();
+		m_dice.GetComponent<Rigidbody>().WakeUp();
 
 		float rndTime = Random.Range(10f, 30f);
 		rndTime = rndTime/100;
 
 		yield return new WaitForSeconds(.3f + rndTime);
 
-		(m_dice.transform.GetComponent<Rigidbody>()).WakeUp();
+		m_dice.GetComponent<Rigidbody>().WakeUp();
 		moveBottomDown = false;
 
 		timeLeft = 8;

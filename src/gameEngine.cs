@@ -74,7 +74,7 @@ public class gameEngine : MonoBehaviour
         m_tutorialTime = FindObjectOfType(typeof(tutorialTime)) as tutorialTime;
 
         m_ableToClick = true;
-        m_playerImg.gameObject.GetComponent<Image>().enabled = false;
+        m_playerImg.enabled = false;
         m_playerGlow.GetComponent<Image>().enabled = false;
         m_hourglass.GetComponent<Image>().enabled = false;
         for (int i = 0; i < 4; i++)
@@ -283,7 +283,7 @@ public class gameEngine : MonoBehaviour
 						// With no saved entry for this colour, the colour was not in the game, so
 						// its pawns are hidden and its pits freed.
 						GameObject.Find("pit" + colorString.Substring(0, 1) + (i + 1).ToString()).GetComponent<nodeCheck>().m_visitingPawn = null;
-						tempPawn.gameObject.SetActive(false);
+						tempPawn.SetActive(false);
 					}
 				}
             }
@@ -317,7 +317,7 @@ public class gameEngine : MonoBehaviour
 			soundHandler.playSound("sound_fanfare", 0);
 			m_playerGlow.GetComponent<Image>().enabled = false;
 			m_hourglass.GetComponent<Image>().enabled = false;
-			m_playerImg.gameObject.GetComponent<Image>().enabled = false;
+			m_playerImg.enabled = false;
 
             Sprite pImg = null;
             if (winnerString == "Blue") { pImg = m_playerImageColors[0]; }
@@ -381,7 +381,7 @@ public class gameEngine : MonoBehaviour
 				m_hourglass.GetComponent<Image>().enabled = true;
 			}
 
-			m_playerImg.gameObject.GetComponent<Image>().enabled = true;
+			m_playerImg.enabled = true;
 			m_playerImg.sprite = m_playerImageColors[m_currentTeamNumber];
 		}
 	}
@@ -653,7 +653,7 @@ public class gameEngine : MonoBehaviour
 
 		foreach (GameObject tempPawn in pawns)
 		{
-			tempPawn.gameObject.SetActive(true);
+			tempPawn.SetActive(true);
 		}
 
 		if (opponentAmount == 3)
@@ -679,7 +679,7 @@ public class gameEngine : MonoBehaviour
 			{
 				if (pawns[i].name.Contains(m_teamColorArray[random2]))
 				{
-					pawns[i].gameObject.SetActive(false);
+					pawns[i].SetActive(false);
 				}
 				else if (!pawns[i].name.Contains(m_teamColorArray[m_playerTeamNumber]))
 				{
@@ -705,7 +705,7 @@ public class gameEngine : MonoBehaviour
 			{
 
 				if (!pawns[i].name.Contains(m_teamColorArray[random2]) && !pawns[i].name.Contains(m_teamColorArray[m_playerTeamNumber]))
-					pawns[i].gameObject.SetActive(false);
+					pawns[i].SetActive(false);
                 else if (pawns[i].name.Contains(m_teamColorArray[random2]))
                 {
 					m_inGameOpponentsArray[random2] = true;
@@ -756,7 +756,7 @@ public class gameEngine : MonoBehaviour
 			m_hourglass.GetComponent<Image>().enabled = true;
 		}
 
-		m_playerImg.gameObject.GetComponent<Image>().enabled = true;
+		m_playerImg.enabled = true;
 		m_playerImg.sprite = m_playerImageColors[m_currentTeamNumber];
         m_settings.m_settingsButton.SetActive(true);
 
@@ -918,7 +918,7 @@ public class gameEngine : MonoBehaviour
 					m_hourglass.GetComponent<Image>().enabled = true;
 				}
 				//Set current title player image to current team one
-				m_playerImg.gameObject.GetComponent<Image>().enabled = true;
+				m_playerImg.enabled = true;
 				m_playerImg.sprite = m_playerImageColors[m_currentTeamNumber];
 			}
 		}

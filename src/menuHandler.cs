@@ -63,7 +63,7 @@ public class menuHandler : MonoBehaviour
                     m_logoObj.transform.GetChild(2).GetComponent<RectTransform>().anchoredPosition = new Vector3(-75, -80);
                     m_logoObj.transform.GetChild(3).GetComponent<RectTransform>().anchoredPosition = new Vector3(125, 15);
                     m_contentButtonNewGame.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -55);
-                    m_content.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(350, 220);
+                    m_content.GetComponent<RectTransform>().sizeDelta = new Vector2(350, 220);
 
                     m_contentButtonContinue.SetActive(false); // btn deactivated
                 }
@@ -76,7 +76,7 @@ public class menuHandler : MonoBehaviour
             m_logoObj.transform.GetChild(2).GetComponent<RectTransform>().anchoredPosition = new Vector3(-75, -80);
             m_logoObj.transform.GetChild(3).GetComponent<RectTransform>().anchoredPosition = new Vector3(125, 15);
             m_contentButtonNewGame.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -55);
-            m_content.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(350, 220);
+            m_content.GetComponent<RectTransform>().sizeDelta = new Vector2(350, 220);
 
             m_contentButtonContinue.SetActive(false); // btn deactivated
         }

@@ -18,7 +18,7 @@ public class nodeCheck : MonoBehaviour {
         
         if (m_visitingPawn != null)
         {
-            if (m_visitingPawn.name.Contains(m_gameEngine.m_teamColorArray[m_gameEngine.m_currentTeamNumber].ToString()))
+            if (m_visitingPawn.name.Contains(m_gameEngine.m_teamColorArray[m_gameEngine.m_currentTeamNumber]))
             {
                 eatState = "no";
             }

@@ -118,7 +118,7 @@ public class tutorialTime : MonoBehaviour {
 			thisText = "Aim of the game is to be the first to move all four of your game pieces into your own goal spaces.";
 			m_tutPawns [0].GetComponent <Animator> ().SetTrigger ("move");
 			// Aims 1.25 units below the first camera target.
-			Vector3 camPos1 = new Vector3 (m_camTargets.GetChild (0).transform.position.x, m_camTargets.GetChild (0).transform.position.y - 1.25f, m_camTargets.GetChild (0).transform.position.z);
+			Vector3 camPos1 = new Vector3 (m_camTargets.GetChild (0).position.x, m_camTargets.GetChild (0).position.y - 1.25f, m_camTargets.GetChild (0).position.z);
 			m_cameraAligner.alignCamera (9, camPos1, 2.5f);
 			m_cameraAligner.changeFOV (60, 2);
 			break;
@@ -474,11 +474,11 @@ public class tutorialTime : MonoBehaviour {
 				// Hides every pawn not belonging to the player's team or the opponent in slot 1,
 				// matched by colour name in the object name.
 				if (!pawn.name.Contains (m_gameEngine.m_teamColorArray [1]) && !pawn.name.Contains (m_gameEngine.m_teamColorArray[m_gameEngine.m_playerTeamNumber])) {
-					pawn.gameObject.SetActive (false);
+					pawn.SetActive (false);
 				}
 			}
 
-			PlayerPrefs.SetString ("AI_1", m_gameEngine.m_teamColorArray [1].ToString ());
+			PlayerPrefs.SetString ("AI_1", m_gameEngine.m_teamColorArray [1]);
 			PlayerPrefs.SetString ("AI_2", "color");
 			PlayerPrefs.SetString ("AI_3", "color");
 
@@ -488,7 +488,7 @@ public class tutorialTime : MonoBehaviour {
 			m_gameEngine.startPlayerTurn ();
 			m_gameEngine.m_playerGlow.GetComponent<Image>().enabled = true;
 			m_gameEngine.m_hourglass.GetComponent<Image>().enabled = false;
-			m_gameEngine.m_playerImg.GetComponent<Image>().enabled = true;
+			m_gameEngine.m_playerImg.enabled = true;
 			m_gameEngine.m_playerImg.sprite = m_gameEngine.m_playerImageColors[m_gameEngine.m_currentTeamNumber];
 
 			m_settings.m_settingsButton.SetActive (true);

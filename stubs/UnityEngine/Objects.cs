@@ -78,7 +78,6 @@ namespace UnityEngine
 				if (t != typeof(RectTransform)) AddComponent(t);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => m_activeSelf && !m_destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
