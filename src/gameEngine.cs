@@ -246,7 +246,7 @@ public class gameEngine : MonoBehaviour
 
 						// Status 0 is in the home pit, 1 is on the board, 2 is in the goal. Each
 						// node records its visiting pawn so moves and captures can find it.
-						if (status == 0)
+						if (status == pawnHandler.m_statusTYPE.atHome)
 						{
 							// Pit names are the colour's initial plus the slot number, e.g. Blue
 							// slot 3 is "pitB3".
@@ -254,7 +254,7 @@ public class gameEngine : MonoBehaviour
 							tempHandler.m_currentNode = tempNode;
 							tempNode.GetComponent<nodeCheck>().m_visitingPawn = tempPawn;
 						}
-						else if (status == 1)
+						else if (status == pawnHandler.m_statusTYPE.onTrack)
 						{
 							// The raw saved text is used, so the zero padding is kept, e.g. "07"
 							// looks up "node07".

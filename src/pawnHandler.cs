@@ -10,7 +10,7 @@ public class pawnHandler : MonoBehaviour
     /// 28-node track, 2 walks only inside the goal lane.
     /// </summary>
     public int m_status; //when pawn just born, status=0. when on game board, status=1. when in goal zone, status=2 
-    /// <summary>The m_status values that popoDice and AI_move compare with.</summary>
+    /// <summary>The m_status values of a pawn in its pit and on the track.</summary>
     public static class m_statusTYPE
     {
         public const int atHome = 0;
@@ -175,7 +175,7 @@ public class pawnHandler : MonoBehaviour
         //lisauksia
         m_stepsToFinishLine = 0;
         m_currentNodeNumber = 0;
-        m_status = 0;
+        m_status = m_statusTYPE.atHome;
         //END OF Hae pitt
         Vector3 homePos = new Vector3(myHome.transform.position.x, -1.91f, myHome.transform.position.z); //Where the pawn will lift down
         gameObject.MoveTo(homePos, 1.5f, 0.0f, EaseType.easeInOutCubic);
@@ -314,7 +314,7 @@ public class pawnHandler : MonoBehaviour
                 break;
 
 
-            case (1):    //IF ON GAMEBOARD
+            case m_statusTYPE.onTrack:    //IF ON GAMEBOARD
                 //Create a list of nodes that the pawn will pass
                 for (int i = 0; i < diceNumber; i++)
                 {
@@ -422,7 +422,7 @@ public class pawnHandler : MonoBehaviour
                 yield return new WaitForSeconds(0.8f);
 
                 //SET STATES
-                m_status = 1;
+                m_status = m_statusTYPE.onTrack;
                 // Same value as resetSteps: the full distance from the starting node to the finish
                 // line.
                 m_stepsToFinishLine = 27;

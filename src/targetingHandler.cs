@@ -40,13 +40,13 @@ public class targetingHandler : MonoBehaviour
         m_targetMarkers[0].transform.GetChild(0).gameObject.SetActive(true);
 
         //få posisjonen til pawnen på starting noden
-        if (clickedPawn.GetComponent<pawnHandler>().m_status == 0) //pawn i bunn
+        if (clickedPawn.GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.atHome) //pawn i bunn
         {
             m_targetMarkers[0].transform.position = m_currentColorHandler.startingNode.transform.position + new Vector3(0, 0.3f, 0);
             m_currentColorHandler.startingNode.GetComponent<CapsuleCollider>().enabled = true;
         }
 
-        if (clickedPawn.GetComponent<pawnHandler>().m_status == 1) //pawn på brettet
+        if (clickedPawn.GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.onTrack) //pawn på brettet
         {
             int m_goal = 0;
             for (int i = 0; i < m_diceResult; i++) 
@@ -185,7 +185,7 @@ public class targetingHandler : MonoBehaviour
         {
             m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(false); //gjem alle targetmarkers ved start av runden
 
-            if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == 0) //i bunn
+            if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.atHome) //i bunn
             {
                 // m_usedNumber records which statuses have been handled already. Only the first
                 // pawn still in base gets an entry-on-six move, so pawns waiting in base do not
@@ -222,7 +222,7 @@ public class targetingHandler : MonoBehaviour
                 m_usedNumber += "0";
             }
 
-            if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == 1) //på brettet
+            if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.onTrack) //på brettet
             {
                 m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
 

@@ -237,7 +237,7 @@ public class tutorialTime : MonoBehaviour {
 			// This pawn state matches the first entry "1,21,28" later written to pawns_Blue, so
 			// the match starts where the tutorial left the pawn.
 			m_bluePawns [0].GetComponent <pawnHandler> ().m_currentNodeNumber = 28;
-			m_bluePawns [0].GetComponent <pawnHandler> ().m_status = 1;
+			m_bluePawns [0].GetComponent <pawnHandler> ().m_status = pawnHandler.m_statusTYPE.onTrack;
 			m_bluePawns [0].GetComponent <pawnHandler> ().m_stepsToFinishLine = 21;
 			GameObject.Find ("node28").GetComponent <nodeCheck> ().m_visitingPawn = m_bluePawns [0];
 			break;
@@ -321,7 +321,7 @@ public class tutorialTime : MonoBehaviour {
 			m_bluePawns [1].MoveTo (new Vector3 (m_bluePawns [1].transform.position.x, -1.91f, m_bluePawns [1].transform.position.z), 1.0f, 0, EaseType.easeInOutCubic);
 			// Matches the second entry "1,24,25" in pawns_Blue.
 			m_bluePawns [1].GetComponent <pawnHandler> ().m_currentNodeNumber = 25;
-			m_bluePawns [1].GetComponent <pawnHandler> ().m_status = 1;
+			m_bluePawns [1].GetComponent <pawnHandler> ().m_status = pawnHandler.m_statusTYPE.onTrack;
 			m_bluePawns [1].GetComponent <pawnHandler> ().m_stepsToFinishLine = 24;
 			GameObject.Find ("node25").GetComponent <nodeCheck> ().m_visitingPawn = m_bluePawns [1];
 			break;
