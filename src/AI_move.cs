@@ -36,11 +36,11 @@ public class AI_move : MonoBehaviour {
 		}
 	}
 
-	public void moveDecision(string m_difficulty)
+	public void moveDecision(string difficulty)
 	{
 		m_moveArray = m_targetingHandler.m_AI_moveArray;
 
-		GameObject new_AI_node = null;
+		GameObject new_AI_pawn = null;
 		GameObject new_AI_target = null;
 
 		// if there is only one move there is no need to think
@@ -55,8 +55,8 @@ public class AI_move : MonoBehaviour {
 			GameObject MOVEnode = GameObject.Find("node" + move_node[1]); // node where the AI pawn has to move
 			GameObject TARGETnode = GameObject.Find(move_node[2]); // node where the AI is targeting
 
-			int MN = int.Parse(move_node[1]);
-			if(MN == 0)
+			int MOVEnode_num = int.Parse(move_node[1]);
+			if(MOVEnode_num == 0)
 			{
 				// A home move takes the first pawn in pawnz order whose status is atHome.
 				for(int i=0; i<4; i++)
@@ -64,25 +64,25 @@ public class AI_move : MonoBehaviour {
 					if(m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.atHome)
 					{
 						MOVEnode = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNode;
-						new_AI_node = m_currentColorHandler.pawnz[i];
+						new_AI_pawn = m_currentColorHandler.pawnz[i];
 						break;
 					}
 				}
 			}
 			else
 			{
-				if(MN<10)
+				if(MOVEnode_num<10)
 					MOVEnode = GameObject.Find("node0" + move_node[1]);
 				else
 				{
 					MOVEnode = GameObject.Find("node" + move_node[1]);
-					if(MN > 90)
+					if(MOVEnode_num > 90)
 					{
-						MOVEnode = GameObject.Find("goal" + m_currentColorHandler.colour.Substring(0, 1) + (MN-90));
+						MOVEnode = GameObject.Find("goal" + m_currentColorHandler.colour.Substring(0, 1) + (MOVEnode_num-90));
 					}
 				}
 
-				new_AI_node = MOVEnode.GetComponent<nodeCheck>().m_visitingPawn;
+				new_AI_pawn = MOVEnode.GetComponent<nodeCheck>().m_visitingPawn;
 			}
 
 			new_AI_target = TARGETnode;
@@ -99,10 +99,9 @@ public class AI_move : MonoBehaviour {
 			{
 				char[] delimiterChars = {','};
 				string[] move_node = m_moveArray[i].Split(delimiterChars);
-				string move_number = move_node[1];
 
-				int M_number = int.Parse(move_number);
-				if(M_number > 0 && M_number < 30)
+				int MOVEnode_num = int.Parse(move_node[1]);
+				if(MOVEnode_num > 0 && MOVEnode_num < 30)
 				{
 					betterChoice++;
 				}
@@ -149,9 +148,7 @@ public class AI_move : MonoBehaviour {
 
 				// parsing the optimal moves:
 
-				int number = int.Parse(move_node[1]);
-
-				if(number > 0 && number < 30)
+				if(MOVEnode_num > 0 && MOVEnode_num < 30)
 				{
 					// if no pawn is on target add the target node to targetarray:
 					if(TARGETnode.GetComponent<nodeCheck>().m_visitingPawn == null)
@@ -186,10 +183,10 @@ public class AI_move : MonoBehaviour {
 							}
 						}
 					} // else end
-				} // if(number) end
+				} // if(MOVEnode_num) end
 
 				// store AUTO GOAL TARGET, no repositoring needed -> easy choice
-				if(number > 90)
+				if(MOVEnode_num > 90)
 				{
 					if(TARGETnode.GetComponent<nodeCheck>().m_visitingPawn == null)
 						autoGoalTarget = TARGETnode;
@@ -197,7 +194,7 @@ public class AI_move : MonoBehaviour {
 
 
 				// store AUTO HOME TARGET, reposition pawn & nodes
-				if(number == 0)
+				if(MOVEnode_num == 0)
 				{
 					if(m_currentColorHandler.startingNode.GetComponent<nodeCheck>().m_visitingPawn == null) // if starting field is empty store it to autoHomeTarget
 						autoHomeTarget = m_currentColorHandler.startingNode;
@@ -210,7 +207,7 @@ public class AI_move : MonoBehaviour {
 						else																		// but if its not set it for autoHOMEtarget
 							autoHomeTarget = m_currentColorHandler.startingNode;
 					}
-				} // if(number == 0) end
+				} // if(MOVEnode_num == 0) end
 
 			} // FOR LOOP end (go thru the optimal moves)
 
@@ -221,7 +218,7 @@ public class AI_move : MonoBehaviour {
 			// On easy each later rule overrides the earlier one: a random track target, then a
 			// goal, then a home exit, which only yields again to a goal or track target if the
 			// starting node is occupied.
-			if(m_difficulty == "easy")
+			if(difficulty == "easy")
 			{
 				// SORTING OPTIMAL TARGETS
 				if(optimalTargets.Length != 0) // 	choose from previously gathered optimal targets: target on saame place randomly
@@ -357,7 +354,7 @@ public class AI_move : MonoBehaviour {
 				// if new target = AI target then the node where to move is taken from the stored array of valid moves
 				if(TARGETnode == new_AI_target)
 				{
-					new_AI_node = MOVEnode.GetComponent<nodeCheck>().m_visitingPawn;
+					new_AI_pawn = MOVEnode.GetComponent<nodeCheck>().m_visitingPawn;
 
 					break;
 				}
@@ -369,7 +366,7 @@ public class AI_move : MonoBehaviour {
 
 
 		// move the actual pawn
-		StartCoroutine(new_AI_node.GetComponent<pawnHandler>().AI_move_init(new_AI_target));
+		StartCoroutine(new_AI_pawn.GetComponent<pawnHandler>().AI_move_init(new_AI_target));
 	}
 
 }//class
