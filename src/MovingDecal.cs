@@ -14,9 +14,9 @@ public class MovingDecal : MonoBehaviour
     void Start()
     {
         origin = transform.position;
-        int m_randomAmount = Random.Range(200, 300);
+        int randomAmount = Random.Range(200, 300);
 
-        float finalVal = m_randomAmount / 100f; // we need floats
+        float finalVal = randomAmount / 100f; // we need floats
 
         InvokeRepeating("ChangeTarget", 0.1f, finalVal);
     }

@@ -23,12 +23,12 @@ public class targetingHandler : MonoBehaviour
 
     public void assignMoveMarker(GameObject clickedPawn) //called by player
     {
-        int m_diceResult = m_gameEngine.diceResult;
+        int diceResult = m_gameEngine.diceResult;
 
-        GameObject[] m_boardNodes = GameObject.FindGameObjectsWithTag("b_nodes");
-        foreach (var m_node in m_boardNodes)
+        GameObject[] boardNodes = GameObject.FindGameObjectsWithTag("b_nodes");
+        foreach (var node in boardNodes)
         {
-            m_node.GetComponent<CapsuleCollider>().enabled = false;
+            node.GetComponent<CapsuleCollider>().enabled = false;
         }
 
         for (int i = 0; i < 4; i++)
@@ -48,88 +48,88 @@ public class targetingHandler : MonoBehaviour
 
         if (clickedPawn.GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.onTrack) //pawn på brettet
         {
-            int m_goal = 0;
-            for (int i = 0; i < m_diceResult; i++) 
+            int goal = 0;
+            for (int i = 0; i < diceResult; i++) 
             {
                 // Counts how many of the dice steps reach or pass the finish line. With
                 // m_stepsToFinishLine = 2 and a roll of 5, the checks for i = 2, 3 and 4 pass, so
-                // m_goal = 3 and the pawn lands on home-row slot 3.
+                // goal = 3 and the pawn lands on home-row slot 3.
                 if (clickedPawn.GetComponent<pawnHandler>().m_stepsToFinishLine - i <= 0)
                 {
-                    m_goal += 1;
+                    goal += 1;
                 }
             }
-            if (m_goal == 0) //pawnen kommer ikke i mål
+            if (goal == 0) //pawnen kommer ikke i mål
             {
-                int m_goBack = 0;
-                for (int i = 0; i < m_diceResult; i++) 
+                int goBack = 0;
+                for (int i = 0; i < diceResult; i++) 
                 {
                     // Counts the steps that would go past node 28, the last node of the ring. From
                     // node 26 with a roll of 5, steps 27 and 28 stay on the ring and three steps
-                    // overflow, so m_goBack = 3 and the target becomes node03.
+                    // overflow, so goBack = 3 and the target becomes node03.
                     if (clickedPawn.GetComponent<pawnHandler>().m_currentNodeNumber + (i + 1) > 28)
                     {
-                        m_goBack += 1;
+                        goBack += 1;
                     }
                 }
-                if (m_goBack != 0)
+                if (goBack != 0)
                 {
-                    // The "node0" prefix is only right while m_goBack is below 10. The roll caps
+                    // The "node0" prefix is only right while goBack is below 10. The roll caps
                     // it at the dice value, so it stays in one digit.
-                    string m_node = "node0" + m_goBack;
-                    GameObject m_clickedNode = GameObject.Find(m_node);
+                    string nodeName = "node0" + goBack;
+                    GameObject targetNode = GameObject.Find(nodeName);
 
                     //show target if node is empty or EAT
-                    string m_isItEmpty = m_clickedNode.GetComponent<nodeCheck>().getEatStatus();
+                    string eatStatus = targetNode.GetComponent<nodeCheck>().getEatStatus();
 
                     // A node counts as a legal target only when getEatStatus answers "yes" (an
                     // opponent is there to capture) or "move" (the node is free). Any other answer
                     // leaves the marker where it was and the node collider off.
-                    if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                    if (eatStatus == "yes" || eatStatus == "move")
                     {
-                        m_targetMarkers[0].transform.position = m_clickedNode.transform.position + new Vector3(0, 0.3f, 0);
-                        m_clickedNode.GetComponent<CapsuleCollider>().enabled = true;
+                        m_targetMarkers[0].transform.position = targetNode.transform.position + new Vector3(0, 0.3f, 0);
+                        targetNode.GetComponent<CapsuleCollider>().enabled = true;
                     }
                 }
                 else //targeting for "vanlig rull"
                 {
-                    string m_nextNode = string.Empty;
-                    int m_nodeNumber = clickedPawn.GetComponent<pawnHandler>().m_currentNodeNumber + m_diceResult;
+                    string nextNode = string.Empty;
+                    int nodeNumber = clickedPawn.GetComponent<pawnHandler>().m_currentNodeNumber + diceResult;
                     // Node names pad single digits with a zero, so node 7 is named "node07" and
                     // node 12 is named "node12". The name has to match the scene object exactly,
                     // or GameObject.Find returns null and the next line throws.
-                    if (m_nodeNumber < 10)
+                    if (nodeNumber < 10)
                     {
-                        m_nextNode = "node0" + m_nodeNumber;
+                        nextNode = "node0" + nodeNumber;
                     }
                     else
                     {
-                        m_nextNode = "node" + m_nodeNumber;
+                        nextNode = "node" + nodeNumber;
                     }
-                    GameObject m_clickedNode = GameObject.Find(m_nextNode);
+                    GameObject targetNode = GameObject.Find(nextNode);
 
                     //show target if node is empty or EAT
-                    string m_isItEmpty = m_clickedNode.GetComponent<nodeCheck>().getEatStatus();
+                    string eatStatus = targetNode.GetComponent<nodeCheck>().getEatStatus();
 
-                    if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                    if (eatStatus == "yes" || eatStatus == "move")
                     {
-                        m_targetMarkers[0].transform.position = m_clickedNode.transform.position + new Vector3(0, 0.3f, 0);
-                        m_clickedNode.GetComponent<CapsuleCollider>().enabled = true;
+                        m_targetMarkers[0].transform.position = targetNode.transform.position + new Vector3(0, 0.3f, 0);
+                        targetNode.GetComponent<CapsuleCollider>().enabled = true;
                     }
                 }
             }
-            else if (m_goal < 5) //pawnen SKAL i mål
+            else if (goal < 5) //pawnen SKAL i mål
             {
                 // The home-row node name joins "goal", the first letter of the current colour and
                 // the slot number. This requires colour to be a non-empty string.
-                string m_endNode = "goal" + m_currentColorHandler.colour.Substring(0, 1) + m_goal;
-                GameObject m_clickedNode = GameObject.Find(m_endNode);
-                string m_isItEmpty = m_clickedNode.GetComponent<nodeCheck>().getEatStatus();
+                string endNode = "goal" + m_currentColorHandler.colour.Substring(0, 1) + goal;
+                GameObject targetNode = GameObject.Find(endNode);
+                string eatStatus = targetNode.GetComponent<nodeCheck>().getEatStatus();
 
-                if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                if (eatStatus == "yes" || eatStatus == "move")
                 {
-                    m_targetMarkers[0].transform.position = m_clickedNode.transform.position + new Vector3(0, 0.3f, 0);
-                    m_clickedNode.GetComponent<CapsuleCollider>().enabled = true;
+                    m_targetMarkers[0].transform.position = targetNode.transform.position + new Vector3(0, 0.3f, 0);
+                    targetNode.GetComponent<CapsuleCollider>().enabled = true;
                 }
             }
         }
@@ -137,23 +137,23 @@ public class targetingHandler : MonoBehaviour
         if (clickedPawn.GetComponent<pawnHandler>().m_status == 2) //pawn i mål
         {
             // Home-row pawns keep node numbers from 90 upward, so subtracting 90 gives their slot.
-            // m_move is that slot plus the roll, minus one, which turns it into a zero-based index
+            // move is that slot plus the roll, minus one, which turns it into a zero-based index
             // into goalNodes. For example, slot 1 with a roll of 2 gives index 2.
-            int m_pawnPos = clickedPawn.GetComponent<pawnHandler>().m_currentNodeNumber - 90;
-            int m_move = m_pawnPos + m_diceResult - 1;
+            int pawnPos = clickedPawn.GetComponent<pawnHandler>().m_currentNodeNumber - 90;
+            int move = pawnPos + diceResult - 1;
 
             // Inside the home row only rolls of 1 to 3 are ever considered, and the target index
             // must stay below 4. Any larger roll shows no target.
             for (int i = 1; i < 4; i++)
             {
-                if (m_diceResult == i && m_move < 4)
+                if (diceResult == i && move < 4)
                 {
-                    string m_isItEmpty = m_currentColorHandler.goalNodes[m_move].GetComponent<nodeCheck>().getEatStatus();
+                    string eatStatus = m_currentColorHandler.goalNodes[move].GetComponent<nodeCheck>().getEatStatus();
 
-                    if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                    if (eatStatus == "yes" || eatStatus == "move")
                     {
-                        m_targetMarkers[0].transform.position = m_currentColorHandler.goalNodes[m_move].transform.position + new Vector3(0, 0.3f, 0);
-                        m_currentColorHandler.goalNodes[m_move].GetComponent<CapsuleCollider>().enabled = true;
+                        m_targetMarkers[0].transform.position = m_currentColorHandler.goalNodes[move].transform.position + new Vector3(0, 0.3f, 0);
+                        m_currentColorHandler.goalNodes[move].GetComponent<CapsuleCollider>().enabled = true;
                     }
                 }
             }
@@ -176,9 +176,9 @@ public class targetingHandler : MonoBehaviour
 
         m_currentColorHandler.checkForColor();
 
-        int m_diceResult = m_gameEngine.diceResult;
+        int diceResult = m_gameEngine.diceResult;
 
-        string m_usedNumber = string.Empty;
+        string usedNumber = string.Empty;
 
         // m_targetMarkers is indexed by pawn, so it needs at least as many entries as pawnz.
         for (int i = 0; i < m_currentColorHandler.pawnz.Length; i++)
@@ -187,16 +187,16 @@ public class targetingHandler : MonoBehaviour
 
             if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.atHome) //i bunn
             {
-                // m_usedNumber records which statuses have been handled already. Only the first
+                // usedNumber records which statuses have been handled already. Only the first
                 // pawn still in base gets an entry-on-six move, so pawns waiting in base do not
                 // produce duplicate moves to the same starting node.
-                if (m_usedNumber.Contains("0") == false) 
+                if (usedNumber.Contains("0") == false) 
                 {
-                    if (m_diceResult == 6)
+                    if (diceResult == 6)
                     {
-                        string m_isItEmpty = m_currentColorHandler.startingNode.GetComponent<nodeCheck>().getEatStatus();
+                        string eatStatus = m_currentColorHandler.startingNode.GetComponent<nodeCheck>().getEatStatus();
 
-                        if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                        if (eatStatus == "yes" || eatStatus == "move")
                         {
                             m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
                             m_currentColorHandler.pawnz[i].GetComponent<CapsuleCollider>().enabled = true;
@@ -205,7 +205,7 @@ public class targetingHandler : MonoBehaviour
                             m_targetMarkers[i].transform.position = new Vector3(m_currentColorHandler.pawnz[i].transform.position.x, -1.7f, m_currentColorHandler.pawnz[i].transform.position.z);
                             
                             //AI
-                            if (m_isItEmpty == "yes")
+                            if (eatStatus == "yes")
                             {
                                 m_AI_moveArray.Add("eat" + "," + "0" + "," + m_currentColorHandler.startingNode.name);
                             }
@@ -219,56 +219,56 @@ public class targetingHandler : MonoBehaviour
                 }
                 // "0" is appended even when no move was found, so later pawns in base are still
                 // skipped.
-                m_usedNumber += "0";
+                usedNumber += "0";
             }
 
             if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == pawnHandler.m_statusTYPE.onTrack) //på brettet
             {
                 m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
 
-                int m_goal = 0;
-                for (int j = 0; j < m_diceResult; j++) 
+                int goal = 0;
+                for (int j = 0; j < diceResult; j++) 
                 {
                     if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_stepsToFinishLine - j <= 0)
                     {
-                        m_goal += 1;
+                        goal += 1;
                     }
                 }
-                if (m_goal == 0) //pawnen kommer ikke i mål
+                if (goal == 0) //pawnen kommer ikke i mål
                 {
-                    int m_goBack = 0;
-                    for (int j = 0; j < m_diceResult; j++) 
+                    int goBack = 0;
+                    for (int j = 0; j < diceResult; j++) 
                     {
                         if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber + (j + 1) > 28)
                         {
-                            m_goBack += 1;
+                            goBack += 1;
                         }
                     }
-                    if (m_goBack != 0)
+                    if (goBack != 0)
                     {
                         //pawn currentNodeNumber
-                        int m_pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber;
+                        int pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber;
 
-                        string m_node = "node0" + m_goBack;
-                        GameObject m_clickedNode = GameObject.Find(m_node);
+                        string nodeName = "node0" + goBack;
+                        GameObject targetNode = GameObject.Find(nodeName);
 
                         //show target if node is empty or EAT
-                        string m_isItEmpty = m_clickedNode.GetComponent<nodeCheck>().getEatStatus();
+                        string eatStatus = targetNode.GetComponent<nodeCheck>().getEatStatus();
 
-                        if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                        if (eatStatus == "yes" || eatStatus == "move")
                         {
                             m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
                             m_currentColorHandler.pawnz[i].GetComponent<CapsuleCollider>().enabled = true;
                             m_targetMarkers[i].transform.position = new Vector3(m_currentColorHandler.pawnz[i].transform.position.x, -1.8f, m_currentColorHandler.pawnz[i].transform.position.z);
                             
                             //AI
-                            if (m_isItEmpty == "yes")
+                            if (eatStatus == "yes")
                             {
-                                m_AI_moveArray.Add("eat" + "," + m_pawnPos + "," + m_clickedNode.name);
+                                m_AI_moveArray.Add("eat" + "," + pawnPos + "," + targetNode.name);
                             }
                             else
                             {
-                                m_AI_moveArray.Add("move" + "," + m_pawnPos + "," + m_clickedNode.name);
+                                m_AI_moveArray.Add("move" + "," + pawnPos + "," + targetNode.name);
                             }
                             ableToMove = true;
                         }
@@ -279,41 +279,41 @@ public class targetingHandler : MonoBehaviour
                     }
                     else //targeting for "vanlig rull"
                     {
-                        string m_nextNode = string.Empty;
+                        string nextNode = string.Empty;
 
                         //pawn currentNodeNumber + dice
-                        int m_nodeNumber = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber + m_diceResult;
-                        if (m_nodeNumber < 10)
+                        int nodeNumber = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber + diceResult;
+                        if (nodeNumber < 10)
                         {
-                            m_nextNode = "node0" + m_nodeNumber;
+                            nextNode = "node0" + nodeNumber;
                         }
                         else
                         {
-                            m_nextNode = "node" + m_nodeNumber;
+                            nextNode = "node" + nodeNumber;
                         }
 
                         //pawn currentNodeNumber
-                        int m_pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber;
+                        int pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber;
 
-                        GameObject m_clickedNode = GameObject.Find(m_nextNode);
+                        GameObject targetNode = GameObject.Find(nextNode);
 
                         //show target if node is empty or EAT
-                        string m_isItEmpty = m_clickedNode.GetComponent<nodeCheck>().getEatStatus();
+                        string eatStatus = targetNode.GetComponent<nodeCheck>().getEatStatus();
 
-                        if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                        if (eatStatus == "yes" || eatStatus == "move")
                         {
                             m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
                             m_currentColorHandler.pawnz[i].GetComponent<CapsuleCollider>().enabled = true;
                             m_targetMarkers[i].transform.position = new Vector3(m_currentColorHandler.pawnz[i].transform.position.x, -1.8f, m_currentColorHandler.pawnz[i].transform.position.z);
 
                             //AI
-                            if (m_isItEmpty == "yes")
+                            if (eatStatus == "yes")
                             {
-                                m_AI_moveArray.Add("eat" + "," + m_pawnPos + "," + m_clickedNode.name);
+                                m_AI_moveArray.Add("eat" + "," + pawnPos + "," + targetNode.name);
                             }
                             else
                             {
-                                m_AI_moveArray.Add("move" + "," + m_pawnPos + "," + m_clickedNode.name);
+                                m_AI_moveArray.Add("move" + "," + pawnPos + "," + targetNode.name);
                             }
                             ableToMove = true;
                         }
@@ -323,23 +323,23 @@ public class targetingHandler : MonoBehaviour
                         }
                     }
                 }
-                else if (m_goal <= 4) //pawnen SKAL i mål
+                else if (goal <= 4) //pawnen SKAL i mål
                 {
                     //pawn currentNodeNumber
-                    int m_pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber;
+                    int pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber;
 
-                    string m_endNode = "goal" + m_currentColorHandler.colour.Substring(0, 1) + m_goal;
-                    GameObject m_clickedNode = GameObject.Find(m_endNode);
-                    string m_isItEmpty = m_clickedNode.GetComponent<nodeCheck>().getEatStatus();
+                    string endNode = "goal" + m_currentColorHandler.colour.Substring(0, 1) + goal;
+                    GameObject targetNode = GameObject.Find(endNode);
+                    string eatStatus = targetNode.GetComponent<nodeCheck>().getEatStatus();
 
-                    if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                    if (eatStatus == "yes" || eatStatus == "move")
                     {
                         m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
                         m_currentColorHandler.pawnz[i].GetComponent<CapsuleCollider>().enabled = true;
                         m_targetMarkers[i].transform.position = new Vector3(m_currentColorHandler.pawnz[i].transform.position.x, -1.8f, m_currentColorHandler.pawnz[i].transform.position.z);
                         
                         //AI
-                        m_AI_moveArray.Add("move" + "," + m_pawnPos + "," + m_clickedNode.name);
+                        m_AI_moveArray.Add("move" + "," + pawnPos + "," + targetNode.name);
                         
                         ableToMove = true;
                     }
@@ -353,28 +353,28 @@ public class targetingHandler : MonoBehaviour
                     m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(false);
                 }
 
-                m_usedNumber += "1";
+                usedNumber += "1";
             }
 
             if (m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_status == 2) //pawn i mål
             {
-                int m_pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber - 90;
-                int m_move = m_pawnPos + m_diceResult - 1;
+                int pawnPos = m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber - 90;
+                int move = pawnPos + diceResult - 1;
 
                 for (int j = 1; j < 4; j++)
                 {
-                    if (m_diceResult == j && m_move < 4)
+                    if (diceResult == j && move < 4)
                     {
-                        string m_isItEmpty = m_currentColorHandler.goalNodes[m_move].GetComponent<nodeCheck>().getEatStatus();
+                        string eatStatus = m_currentColorHandler.goalNodes[move].GetComponent<nodeCheck>().getEatStatus();
 
-                        if (m_isItEmpty == "yes" || m_isItEmpty == "move")
+                        if (eatStatus == "yes" || eatStatus == "move")
                         {
                             m_targetMarkers[i].transform.GetChild(0).gameObject.SetActive(true);
                             m_currentColorHandler.pawnz[i].GetComponent<CapsuleCollider>().enabled = true;
                             m_targetMarkers[i].transform.position = new Vector3(m_currentColorHandler.pawnz[i].transform.position.x, -1.8f, m_currentColorHandler.pawnz[i].transform.position.z);
                             
                             //AI
-                            m_AI_moveArray.Add("move" + "," + m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber + "," + m_currentColorHandler.goalNodes[m_move].name);
+                            m_AI_moveArray.Add("move" + "," + m_currentColorHandler.pawnz[i].GetComponent<pawnHandler>().m_currentNodeNumber + "," + m_currentColorHandler.goalNodes[move].name);
                             
                             ableToMove = true;
                         }
@@ -384,7 +384,7 @@ public class targetingHandler : MonoBehaviour
                         }
                     }
                 }
-                m_usedNumber += "2";
+                usedNumber += "2";
             }
         }
     }
@@ -406,8 +406,8 @@ public class targetingHandler : MonoBehaviour
         }
 
         //Disable nodes
-        GameObject[] m_node = GameObject.FindGameObjectsWithTag("b_nodes");
-        foreach (var n in m_node)
+        GameObject[] nodes = GameObject.FindGameObjectsWithTag("b_nodes");
+        foreach (var n in nodes)
         {
             n.GetComponent<CapsuleCollider>().enabled = false;
         }
