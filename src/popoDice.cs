@@ -18,7 +18,7 @@ public class popoDice : MonoBehaviour {
 
 
 	private forcer m_forcer;
-	private gameEngine m_gameHandler;
+	private gameEngine m_gameEngine;
 	private currentColorHandler m_currentColorHandler;
 
 	/// <summary>
@@ -36,7 +36,7 @@ public class popoDice : MonoBehaviour {
 		diceside = string.Empty;
 
 		m_forcer = FindObjectOfType(typeof(forcer)) as forcer;
-		m_gameHandler = FindObjectOfType(typeof(gameEngine)) as gameEngine;
+		m_gameEngine = FindObjectOfType(typeof(gameEngine)) as gameEngine;
 		m_currentColorHandler = FindObjectOfType(typeof(currentColorHandler)) as currentColorHandler;
 	}
 
@@ -59,7 +59,7 @@ public class popoDice : MonoBehaviour {
 
 			// After two or more such turns the die is slerped toward Euler (0,0,90) while still
 			// rolling, steering the result on easy.
-			if(m_gameHandler.difficulty == "easy" && m_gameHandler.m_currentTeamNumber == m_gameHandler.m_playerTeamNumber && noPlayerSixCount >= 2)
+			if(m_gameEngine.difficulty == "easy" && m_gameEngine.m_currentTeamNumber == m_gameEngine.m_playerTeamNumber && noPlayerSixCount >= 2)
 			{
 				if(m_rb.velocity.magnitude > 0.1f)
 				{
@@ -120,7 +120,7 @@ public class popoDice : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 
 
-		if(m_gameHandler.difficulty == "easy" && m_gameHandler.m_currentTeamNumber == m_gameHandler.m_playerTeamNumber) // handling players dice roll difficulty
+		if(m_gameEngine.difficulty == "easy" && m_gameEngine.m_currentTeamNumber == m_gameEngine.m_playerTeamNumber) // handling players dice roll difficulty
 		{
 			if(diceside == "6")
 			{
@@ -150,7 +150,7 @@ public class popoDice : MonoBehaviour {
 		}
 
 
-		m_gameHandler.getDiceResult(sivu+1);
+		m_gameEngine.getDiceResult(sivu+1);
 
 		m_forcer.stopDiceTimer();
 
