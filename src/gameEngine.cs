@@ -220,9 +220,8 @@ public class gameEngine : MonoBehaviour
 			int finishCount = 0;
 			// Saved format is one "status,steps,node" entry per active pawn, joined by ';'. A
 			// colour with no active pawns stays "none".
-			string temp = PlayerPrefs.GetString("pawns_" + colorString, "none");
-			char c = ';';
-			string[] splittedTemp = temp.Split(c);
+			string savedPawns = PlayerPrefs.GetString("pawns_" + colorString, "none");
+			string[] pawnEntries = savedPawns.Split(';');
 
 			// Entry i is read for pawn slot i, in the same slot order that saveGame writes them.
 			for (int i = 0; i < 4; i++)
@@ -232,12 +231,10 @@ public class gameEngine : MonoBehaviour
 				{
 					if (PlayerPrefs.GetString("pawns_" + colorString, "none") != "none")
 					{	
-						string y = splittedTemp[i];
-						char x = ',';
-						string[] splittedY = y.Split(x);
-						int status = int.Parse(splittedY[0]);
-						int steps = int.Parse(splittedY[1]);
-						int index = int.Parse(splittedY[2]);
+						string[] pawnFields = pawnEntries[i].Split(',');
+						int status = int.Parse(pawnFields[0]);
+						int steps = int.Parse(pawnFields[1]);
+						int index = int.Parse(pawnFields[2]);
 						pawnHandler tempHandler = tempPawn.GetComponent<pawnHandler>();
 						tempHandler.m_status = status;
 						tempHandler.m_stepsToFinishLine = steps;
@@ -258,7 +255,7 @@ public class gameEngine : MonoBehaviour
 						{
 							// The raw saved text is used, so the zero padding is kept, e.g. "07"
 							// looks up "node07".
-							tempNode = GameObject.Find("node" + splittedY[2]);
+							tempNode = GameObject.Find("node" + pawnFields[2]);
 							tempHandler.m_currentNode = tempNode;
 							tempNode.GetComponent<nodeCheck>().m_visitingPawn = tempPawn;
 							GameObject.Find("pit" + colorString.Substring(0, 1) + (i + 1).ToString()).GetComponent<nodeCheck>().m_visitingPawn = null;
