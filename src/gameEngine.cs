@@ -101,18 +101,8 @@ public class gameEngine : MonoBehaviour
         {
             m_tutorialTime.toggleTutorialActive(false);
             m_settings.m_settingsButton.SetActive(true);
-            string checkCurrentColor = PlayerPrefs.GetString("currentColor", "Blue");
             if (PlayerPrefs.GetString("player_Color", "none") != "none")
             {
-                string colorCheck_AI1 = PlayerPrefs.GetString("AI_1", "color");
-                string colorCheck_AI2 = PlayerPrefs.GetString("AI_2", "color");
-                string colorCheck_AI3 = PlayerPrefs.GetString("AI_3", "color");
-
-                string check1 = PlayerPrefs.GetString("pawns_Blue", "none");
-                string check2 = PlayerPrefs.GetString("pawns_Green", "none");
-                string check3 = PlayerPrefs.GetString("pawns_Red", "none");
-                string check4 = PlayerPrefs.GetString("pawns_Yellow", "none");
-
                 for (int i = 1; i < m_inGameOpponentsArray.Length; i++)
                 {
                     if (PlayerPrefs.GetString("AI_" + i, "color") != "color")

@@ -183,8 +183,7 @@ public class pawnHandler : MonoBehaviour
 
     public int moveToNextNode()
     {
-        int nextNodeNumber = stepForward();
-        return nextNodeNumber;
+        return stepForward();
     }
 
     public IEnumerator AI_move_init(GameObject targetNode)
@@ -248,8 +247,7 @@ public class pawnHandler : MonoBehaviour
             }
         }
 
-        GameObject[] goalNouds = new GameObject[4];
-        goalNouds = m_currentColorHandler.goalNodes;
+        GameObject[] goalNouds = m_currentColorHandler.goalNodes;
 
         int over28 = 0; //if it goes over 28, this goes to two to one.
         int fnode = 0; //index of the next goal node
