@@ -219,7 +219,7 @@ public class gameEngine : MonoBehaviour
 				GameObject tempPawn = pawns[i];
 				if (tempPawn.activeInHierarchy)
 				{
-					if (PlayerPrefs.GetString("pawns_" + colorString, "none") != "none")
+					if (savedPawns != "none")
 					{	
 						string[] pawnFields = pawnEntries[i].Split(',');
 						int status = int.Parse(pawnFields[0]);
